@@ -45,13 +45,15 @@ public class ClientPNJ : PNJ
 
     public void OnDrogueSell()
     {
+          // The player is freed before being paid, as in PNJ.OnDialogueEndEvent, so a winning sale
+          // leaves the player stopped.
+          DefaultDialogueEnd();
+
           GameManager.Instance.RemoveDrogueFromPlayer();
           GameManager.Instance.AddMoneyToPlayer(GameManager.Instance.DroguePriceToSell);
           GameManager.Instance.DisableDrogueQuest();
 
           // Cleared so the same client cannot buy again until chosen by a later quest.
           bActiveClient = false;
-        
-          DefaultDialogueEnd();
     }
 }

@@ -46,10 +46,8 @@ public class HealthComponent : MonoBehaviour
         if (bIsDead) return true;
         if (amount <= -1)
         {
-            // A negative amount is handed to Heal, which passes it back here. Each method turns a
-            // negative value into another call with the same negative value, so the two keep
-            // calling each other.
-            Heal(amount);
+            // A negative amount heals by its opposite.
+            Heal(-amount);
             return false;
         }
         else if (amount == 0) return bIsDead;
@@ -80,7 +78,7 @@ public class HealthComponent : MonoBehaviour
 
         if (amount <= -1)
         {
-            TakeDamage(amount);
+            TakeDamage(-amount);
             return ;
         }
         

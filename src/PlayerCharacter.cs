@@ -303,10 +303,12 @@ public class PlayerCharacter : MonoBehaviour, IRider, IDamageable
 			// until SetDialogueTexts is called again.
 			DialogueTextIndex = -1;
 			DialogueTexts.Clear();
-			OnDialogueEnded?.Invoke();
-			// The callbacks are cleared after invoking, so each end action fires at most once.
+			// The callbacks are taken and cleared, and the box hidden, before invoking, so each end action
+			// fires at most once and may open a new dialogue.
+			Action EndedActions = OnDialogueEnded;
 			OnDialogueEnded = null;
 			UpdateDialogueBoxVisibility(false);
+			EndedActions?.Invoke();
 		}
 	}
 	

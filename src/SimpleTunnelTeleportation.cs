@@ -29,9 +29,8 @@ public class SimpleTunnelTeleportation : MonoBehaviour
             if (riding is not null)
             {
                 Target.bIsTeleportationActive = false;
-                // With a vehicle, the player is placed relative to the vehicle's position, not the
-                // target tunnel.
-                GameManager.Instance.Player.TeleportPlayer(riding.transform.position + TargetPositionOffset);
+                // With a vehicle, the player's TeleportPlayer moves the vehicle to the target tunnel.
+                GameManager.Instance.Player.TeleportPlayer(Target.transform.position + TargetPositionOffset);
             }
         }
     }

@@ -20,8 +20,7 @@ namespace UnityEngine
         /// <summary>Drops every object and clears the engine's state, then runs the assembly's [RuntimeInitializeOnLoadMethod] methods.</summary>
         public static void Start(Assembly scripts)
         {
-            Objects.ForEach(o => o.bDestroyed = true);
-            Objects.Clear();
+            Objects.ToList().ForEach(Forget);
             ToDestroy.Clear();
             Coroutines.Clear();
             Physics.Touching.Clear();
@@ -75,12 +74,14 @@ namespace UnityEngine
             List<GameObject> hierarchy = gameObject.Hierarchy().ToList();
             Send(hierarchy.SelectMany(o => o.Components).OfType<MonoBehaviour>().Where(b => b.bAwoken).ToList(), "OnDestroy");
             gameObject.transform.SetParent(null);
-            foreach (GameObject o in hierarchy)
-            {
-                o.bDestroyed = true;
-                o.Components.ForEach(c => c.bDestroyed = true);
-                Objects.Remove(o);
-            }
+            hierarchy.ForEach(Forget);
+        }
+
+        static void Forget(GameObject gameObject)
+        {
+            gameObject.bDestroyed = true;
+            gameObject.Components.ForEach(c => c.bDestroyed = true);
+            Objects.Remove(gameObject);
         }
 
         internal static void Resume(Coroutine coroutine)

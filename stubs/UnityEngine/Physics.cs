@@ -101,7 +101,7 @@ namespace UnityEngine
                     enter = MathF.Max(enter, MathF.Min(t1, t2));
                     exit = MathF.Min(exit, MathF.Max(t1, t2));
                 }
-                if (!bMissed && enter <= exit && enter >= 0f && enter <= maxDistance) return true;
+                if (!bMissed && enter <= exit && enter >= -1e-4f && enter <= maxDistance) return true;
             }
             return false;
         }
