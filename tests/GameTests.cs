@@ -169,6 +169,11 @@ public class GameTests
         Do("wait 1");
         Assert.True(Game.LosePanel.activeSelf);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Transform police = GameObject.Find("PoliceCar").transform;
+        Vector3 before = police.position;
+        Do("wait 1");
+        Assert.NotEqual(before, police.position);
+        Assert.InRange(police.position.x, 11f, 13f);
     }
 
     [Fact]
