@@ -119,14 +119,7 @@ namespace UnityEngine
                     method = t.GetMethods(AnyInstance).FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
                 Messages[(type, message)] = method;
             }
-            try
-            {
-                method?.Invoke(component, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogError($"{e.InnerException.GetType().Name} in {type.Name}.{message}: {e.InnerException.Message}");
-            }
+            method?.Invoke(component, args);
         }
 
         internal static GameObject CloneTree(GameObject original, Dictionary<Object, Object> map)

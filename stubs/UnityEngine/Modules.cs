@@ -48,7 +48,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (Scenes.TryGetValue(sceneName, out Action build)) build();
-            else Debug.LogError($"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings");
+            else Debug.LogError($"No scene named {sceneName} is registered by the host.");
         }
     }
 }
