@@ -72,7 +72,7 @@ namespace UnityEngine
         {
             if (gameObject.bDestroyed) return;
             List<GameObject> hierarchy = gameObject.Hierarchy().ToList();
-            Send(hierarchy.SelectMany(o => o.Components).OfType<MonoBehaviour>().Where(b => b.bAwoken).ToList(), "OnDestroy");
+            Send(gameObject.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.bAwoken), "OnDestroy");
             gameObject.transform.SetParent(null);
             hierarchy.ForEach(Forget);
         }
@@ -97,7 +97,7 @@ namespace UnityEngine
         /// <summary>Calls Awake on every behaviour of the hierarchy that is active and has not woken yet.</summary>
         internal static void Wake(GameObject root)
         {
-            foreach (MonoBehaviour behaviour in root.Hierarchy().Where(o => o.activeInHierarchy).SelectMany(o => o.Components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(false))
             {
                 if (behaviour.bAwoken) continue;
                 behaviour.bAwoken = true;
