@@ -30,6 +30,8 @@ public class Game
         SceneManager.Register("City", BuildCity);
         GameObject main = BuildMain();
         main.SetActive(true);
+        // The first frame starts the main scene, whose GameManager loads "City"; the second starts "City".
+        Engine.Frame();
         Engine.Frame();
     }
 
@@ -138,8 +140,7 @@ public class Game
         player.AddComponent<CapsuleCollider>().Set(("center", new Vector3(0f, 1f, 0f)), ("radius", 0.4f), ("height", 2f));
         player.AddComponent<HealthComponent>().Set(("MaxHealthPoints", 1));
         Make("Mesh", player, Vector3.zero).AddComponent<Animator>();
-        // Above every trigger of the street but the pipes, so that only they reach it.
-        GameObject pipeSensor = Make("PipeSensor", player, new Vector3(0f, 2.75f, 0f));
+        GameObject pipeSensor = Make("PipeSensor", player, new Vector3(0f, 1f, 0f));
         pipeSensor.AddComponent<BoxCollider>().Set(("isTrigger", true), ("size", new Vector3(0.5f, 0.5f, 0.5f)));
         pipeSensor.AddComponent<PipeTeleport>();
         var transitions = new SerializedTransitionTable<EMovementState>();
@@ -190,7 +191,7 @@ public class Game
         tunnelA.Set(("Target", tunnelB));
         tunnelB.Set(("Target", tunnelA));
         foreach ((string name, float z) in new[] { ("Pipe A", 74f), ("Pipe B", 84f) })
-            Trigger(Make(name, city, new Vector3(0f, 0f, z), "Pipe"), new Vector3(2f, 1f, 2f), 3f);
+            Trigger(Make(name, city, new Vector3(0f, 0f, z), "Pipe"), new Vector3(2f, 2f, 2f), 1f);
 
         // The police roam beside the dealer, across the street.
         var points = new[] { new Vector3(12f, 0f, 16f), new Vector3(13f, 0f, 17f), new Vector3(11f, 0f, 17f), new Vector3(13f, 0f, 15f), new Vector3(11f, 0f, 15f) };

@@ -22,8 +22,9 @@ public class ClientPNJ : PNJ
 
     protected override void ShowDialogue(InputAction.CallbackContext ctx)
     {
-        // Ignores repeated interact presses while a dialogue is already running.
-        if (bIsDialogueActive) 
+        // Ignores repeated interact presses while a dialogue is already running, and a player destroyed
+        // inside the trigger.
+        if (bIsDialogueActive || !playerInCollider)
             return;
         
         playerInCollider.SetCanMove(false);

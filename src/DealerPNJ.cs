@@ -9,7 +9,7 @@ public class DealerPNJ : PNJ
     
     protected override void ShowDialogue(InputAction.CallbackContext ctx)
     {
-        if (bIsDialogueActive) 
+        if (bIsDialogueActive || !playerInCollider)
             return;
         
         playerInCollider.SetCanMove(false);

@@ -56,11 +56,7 @@ public class GameManager : MonoBehaviour
 
     public void Start()
     {
-        // Inactive clients are included so a quest can pick any client in the loaded scenes.
-        ClientPNJ[] Clients = FindObjectsByType<ClientPNJ>(FindObjectsInactive.Include, FindObjectsSortMode.None);
-        ClientsList = new List<ClientPNJ>(Clients);
-      
-        // Player is created in Start, after every Awake, so the scenes and spawn point are ready.
+        // Player is created in Start, after every Awake, so the spawn point is ready.
         StartGame();
     }
 
@@ -171,6 +167,11 @@ public class GameManager : MonoBehaviour
     
     public ClientPNJ GetAClient()
     {
+        // The clients are found when a quest needs one, as the scenes loaded in Awake finish loading after Start.
+        // Inactive clients are included so a quest can pick any client in the loaded scenes.
+        ClientPNJ[] Clients = FindObjectsByType<ClientPNJ>(FindObjectsInactive.Include, FindObjectsSortMode.None);
+        ClientsList = new List<ClientPNJ>(Clients);
+      
         // Range's upper bound is exclusive for integers, so every index is valid; an empty list
         // would throw.
         int random = Random.Range(0, ClientsList.Count);

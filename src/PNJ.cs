@@ -16,7 +16,7 @@ public class PNJ : MonoBehaviour
     {
         // The player is stored here and used by the dialogue callbacks. Those callbacks assume it
         // is still set when the dialogue ends.
-        if (other.GetComponent<PlayerCharacter>() is PlayerCharacter player)
+        if (other.GetComponent<PlayerCharacter>() is PlayerCharacter player && player)
         {
             playerInCollider = player;
             // Subscribed only while the player is inside the trigger, so the use key only talks to
@@ -27,17 +27,23 @@ public class PNJ : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.GetComponent<PlayerCharacter>() is PlayerCharacter player)
+        if (other.GetComponent<PlayerCharacter>() is PlayerCharacter player && player)
         {
             playerInCollider = null;
             InputsService.PlayerInputs.Common.PrimaryUse.performed -= ShowDialogue;
         }
     }
 
+    private void OnDestroy()
+    {
+        InputsService.PlayerInputs.Common.PrimaryUse.performed -= ShowDialogue;
+    }
+
     protected virtual void ShowDialogue(InputAction.CallbackContext ctx)
     {
-        // This guard keeps repeated presses from stacking another end callback on the player.
-        if (bIsDialogueActive)
+        // This guard keeps repeated presses from stacking another end callback on the player, and a
+        // player destroyed inside the trigger (at a restart), which sends no exit, from being talked to.
+        if (bIsDialogueActive || !playerInCollider)
         {
             return;
         }

@@ -8,7 +8,8 @@ public class PipeTeleport : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (isTeleporting)
+        // Only a pipe leads to another pipe.
+        if (isTeleporting || !other.CompareTag("Pipe"))
         {
             return;
         }

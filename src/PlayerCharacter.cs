@@ -159,10 +159,11 @@ public class PlayerCharacter : MonoBehaviour, IRider, IDamageable
 	{
 		CheckIsGrounded();
 		
-		// With no input, the rigidbody keeps its last linear velocity, because Move is skipped and
-		// the smoothed velocity is not decayed here.
+		// With no input, only Move runs, so the state's speed (none when idle) is applied and the
+		// smoothed velocity decays.
 		if (CurrentMoveInputValue == Vector2.zero)
 		{
+			Move();
 			return;
 		}
 		
@@ -211,10 +212,10 @@ public class PlayerCharacter : MonoBehaviour, IRider, IDamageable
 				return;
 			}
 		}
-		// The new camera is activated before the old one is deactivated, so when the same context
+		// The old camera is deactivated before the new one is activated, so when the same context
 		// is selected twice it stays active.
-		Context.gameObject.SetActive(true);
 		CurrentVCam?.gameObject.SetActive(false);
+		Context.gameObject.SetActive(true);
 		CurrentVCam = Context;
 	}
 	#region Movement

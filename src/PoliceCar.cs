@@ -24,8 +24,8 @@ public class PoliceCar : Car
     
     public void OnTriggerExit(Collider other)
     {
-        // Any collider leaving cancels the timer, not only the player.
-        if (TriggerToDamageTimer != null)
+        // Only the player leaving cancels the timer.
+        if (other.CompareTag("Player") && TriggerToDamageTimer != null)
         {
             Torrinex.Timer.CancelDelay(this, TriggerToDamageTimer);
         }

@@ -36,11 +36,12 @@ public class PrefabRandomRecolor : MonoBehaviour
         if (_MaterialPropertyBlock == null)
             _MaterialPropertyBlock = new MaterialPropertyBlock();
 
-        // Throws if the array is unassigned or holds a null entry, which also fires from
-        // OnValidate in the editor.
+        // Throws if the array is unassigned; an empty entry, as a slot just added in the
+        // inspector, is skipped.
         for (int i = 0; i < renderersToRecolor.Length; i++)
         {
             var item = renderersToRecolor[i];
+            if (!item) continue;
             // Reading the existing block first keeps other per-renderer properties already set on
             // it.
             item.GetPropertyBlock(_MaterialPropertyBlock);

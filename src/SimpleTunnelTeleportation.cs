@@ -16,7 +16,7 @@ public class SimpleTunnelTeleportation : MonoBehaviour
         if (!bIsTeleportationActive || Target == null) return;
         
         PlayerCharacter player = other.GetComponent<PlayerCharacter>();
-        if (player is not null)
+        if (player != null)
         {
             // The target is disarmed before teleporting so arriving there does not send the player
             // back; its exit trigger re-arms it.
@@ -26,7 +26,7 @@ public class SimpleTunnelTeleportation : MonoBehaviour
         else
         {
             VehicleRiding riding = other.GetComponent<VehicleRiding>();
-            if (riding is not null)
+            if (riding != null)
             {
                 Target.bIsTeleportationActive = false;
                 // With a vehicle, the player's TeleportPlayer moves the vehicle to the target tunnel.

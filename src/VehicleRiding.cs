@@ -63,6 +63,7 @@ public class VehicleRiding : MonoBehaviour
         {
             Debug.LogError("Can't found animator. Destroying...");
             Destroy(gameObject);
+            return;
         }
 
         //  Get mesh

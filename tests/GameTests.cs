@@ -26,7 +26,7 @@ public class GameTests
     Vector3 Position => Game.Player.transform.position;
     string Animation => Game.Player.GetComponentInChildren<Animator>().LastTrigger;
 
-    /// <summary>Walks towards a point of the street, pressing Move again as a player would, then lets friction stop.</summary>
+    /// <summary>Walks towards a point of the street, pressing Move again as a player would, then lets the player stop.</summary>
     void WalkTo(float x, float z)
     {
         for (int i = 0; i < 300; i++)
@@ -35,7 +35,7 @@ public class GameTests
             if (distance < 1.5f) break;
             Do(FormattableString.Invariant($"Move {dx / distance} {dz / distance}"), "wait 0.1");
         }
-        Do("-Move", "wait 1");
+        Do("-Move", "wait 1.5");
     }
 
     void Talk(int lines)
@@ -71,7 +71,11 @@ public class GameTests
         Assert.True(Position.z > 1f);
         Do("Run");
         Assert.Equal("Run", Animation);
-        Do("-Run", "-Move", "wait 1", "Crouch");
+        Do("-Run", "-Move", "wait 2");
+        float stopped = Position.z;
+        Do("Move 1 0", "wait 0.2");
+        Assert.InRange(Position.z, stopped - 0.1f, stopped + 0.1f);
+        Do("-Move", "wait 1", "Crouch");
         Assert.Equal("Crouch", Animation);
         Do("-Crouch", "Jump", "wait 0.5");
         Assert.Equal("Jump", Animation);
@@ -154,6 +158,8 @@ public class GameTests
         Assert.False(Game.VictoryPanel.activeSelf);
         Assert.Equal("20$", Game.MoneyText.text);
         Assert.Equal(Vector3.zero, Position);
+        Do("PrimaryUse");
+        Assert.False(Game.DialogueBox.activeSelf);
     }
 
     [Fact]
@@ -165,8 +171,14 @@ public class GameTests
         Talk(2);
         Do("Run", "Move 1 0", "wait 1.3", "Move -1 0", "wait 1.5", "-Move", "-Run", "wait 2");
         Assert.False(Game.LosePanel.activeSelf);
-        WalkTo(12f, 16f);
-        Do("wait 1");
+        // A body that is not the player leaves the police car's trigger while the player stays in it.
+        var crate = new GameObject("Crate");
+        crate.AddComponent<Rigidbody>().isKinematic = true;
+        crate.AddComponent<BoxCollider>();
+        crate.transform.position = new Vector3(12f, 0.5f, 16f);
+        for (int frames = 0; frames < 200 && Position.x < 10.5f; frames++) Do("Move 1 0", "wait 0.02");
+        crate.transform.position = new Vector3(30f, 0.5f, 16f);
+        Do("-Move", "wait 2");
         Assert.True(Game.LosePanel.activeSelf);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Transform police = GameObject.Find("PoliceCar").transform;
@@ -207,8 +219,9 @@ public class GameTests
     float Travel(string move, float toZ, Func<bool> bSkipped)
     {
         float highest = 0f, direction = MathF.Sign(toZ - Position.z);
-        while ((toZ - Position.z) * direction > 0f)
+        for (int frames = 0; (toZ - Position.z) * direction > 0f; frames++)
         {
+            Assert.True(frames < 2000);
             Do(move, "wait 0.02");
             highest = MathF.Max(highest, Position.y);
             Assert.False(bSkipped());

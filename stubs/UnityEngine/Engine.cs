@@ -25,6 +25,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Physics.Touching.Clear();
             SceneManager.Scenes.Clear();
+            SceneManager.Loading.Clear();
             Time.time = 0f;
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
@@ -40,7 +41,7 @@ namespace UnityEngine
             for (int i = (int)MathF.Round(seconds / Time.fixedDeltaTime); i > 0; i--) Frame();
         }
 
-        /// <summary>One frame: Start, FixedUpdate, physics and triggers, Update, coroutines, LateUpdate, then destroys.</summary>
+        /// <summary>One frame: Start, FixedUpdate, physics and triggers, Update, coroutines, LateUpdate, destroys, then scene loads.</summary>
         public static void Frame()
         {
             Time.time += Time.fixedDeltaTime;
@@ -64,6 +65,9 @@ namespace UnityEngine
                 else obj.bDestroyed = true;
             }
             ToDestroy.Clear();
+            List<Action> loads = SceneManager.Loading.ToList();
+            SceneManager.Loading.Clear();
+            loads.ForEach(build => build());
         }
 
         static List<MonoBehaviour> Live() => Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Components).OfType<MonoBehaviour>().ToList();

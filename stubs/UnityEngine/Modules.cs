@@ -40,14 +40,16 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+        internal static readonly List<Action> Loading = new List<Action>();
 
         /// <summary>For the host: a scene is code that builds it, registered under its name.</summary>
         public static void Register(string sceneName, Action build) => Scenes[sceneName] = build;
 
-        /// <summary>Builds the scene registered under that name; only additive loading is used.</summary>
+        /// <summary>Builds the scene registered under that name at the end of the frame, as Unity completes the load
+        /// in the next frame; only additive loading is used.</summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            if (Scenes.TryGetValue(sceneName, out Action build)) build();
+            if (Scenes.TryGetValue(sceneName, out Action build)) Loading.Add(build);
             else Debug.LogError($"No scene named {sceneName} is registered by the host.");
         }
     }
