@@ -204,10 +204,10 @@ public class PlayerCharacter : MonoBehaviour, IRider, IDamageable
 	{
 		// Falls back to the Default camera when the context has none. Returns without changing
 		// cameras if Default is also missing.
-		if (!VCameraObjectsByContext.TryGetValue(context, out CinemachineVirtualCameraBase Context))
+		if (!VCameraObjectsByContext.TryGetValue(context, out CinemachineVirtualCameraBase VCamera))
 		{
 			Debug.LogWarning($"Can't found camera for context {context}");
-			if (!VCameraObjectsByContext.TryGetValue(ECameraContext.Default, out Context))
+			if (!VCameraObjectsByContext.TryGetValue(ECameraContext.Default, out VCamera))
 			{
 				return;
 			}
@@ -215,8 +215,8 @@ public class PlayerCharacter : MonoBehaviour, IRider, IDamageable
 		// The old camera is deactivated before the new one is activated, so when the same context
 		// is selected twice it stays active.
 		CurrentVCam?.gameObject.SetActive(false);
-		Context.gameObject.SetActive(true);
-		CurrentVCam = Context;
+		VCamera.gameObject.SetActive(true);
+		CurrentVCam = VCamera;
 	}
 	#region Movement
 	void SpawnAndRideSkate()
@@ -469,7 +469,6 @@ public class PlayerCharacter : MonoBehaviour, IRider, IDamageable
 	void CheckIsGrounded()
 	{
 		bool Previous = bIsGrounded;
-		Vector3 extend = MyCollider.bounds.extents;
 		
 		// This casts from the collider's transform position, not from its bounds. The ray is only
 		// 0.05 long, so grounding depends on where that pivot sits relative to the floor.
