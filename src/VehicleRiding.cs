@@ -110,41 +110,39 @@ public class VehicleRiding : MonoBehaviour
         {
             RotateFromInput();
 
-            Vector3 Temp = RiderCamera.transform.forward;
+            Vector3 CameraForward = RiderCamera.transform.forward;
             // Flattening both camera axes keeps a downward-tilted camera from steering into the
             // ground.
-            Temp.y = 0.0f;
+            CameraForward.y = 0.0f;
 
-            Vector3 Temp2 = RiderCamera.transform.right;
-            Temp2.y = 0.0f;
+            Vector3 CameraRight = RiderCamera.transform.right;
+            CameraRight.y = 0.0f;
 
-            Vector3 TempTransform = Temp * CurrentMoveInputValue.y + Temp2 * CurrentMoveInputValue.x;
+            Vector3 MoveVelocity = CameraForward * CurrentMoveInputValue.y + CameraRight * CurrentMoveInputValue.x;
             // Normalizing makes diagonal input as fast as straight input: (1,1) gives a length of
             // Speed, not 1.41 times Speed.
-            TempTransform.Normalize();
-            TempTransform *= Speed;
+            MoveVelocity.Normalize();
+            MoveVelocity *= Speed;
 
             // The current vertical velocity is kept so gravity and jumps are not overwritten by
             // steering.
-            Vector3 TempTransform2 = new Vector3(TempTransform.x, MyRigidbody.linearVelocity.y, TempTransform.z);
-
-            MyRigidbody.linearVelocity = TempTransform2;
+            MyRigidbody.linearVelocity = new Vector3(MoveVelocity.x, MyRigidbody.linearVelocity.y, MoveVelocity.z);
         }
     }
 
     private void RotateFromInput()
     {
-        Vector3 Temp = RiderCamera.transform.forward;
-        Temp.y = 0.0f;
+        Vector3 CameraForward = RiderCamera.transform.forward;
+        CameraForward.y = 0.0f;
 
-        Vector3 Temp2 = RiderCamera.transform.right;
-        Temp2.y = 0.0f;
+        Vector3 CameraRight = RiderCamera.transform.right;
+        CameraRight.y = 0.0f;
 
-        Vector3 TempTransform = Temp * CurrentMoveInputValue.y + Temp2 * CurrentMoveInputValue.x;
+        Vector3 MoveDirection = CameraForward * CurrentMoveInputValue.y + CameraRight * CurrentMoveInputValue.x;
 
         // LookRotation of a zero vector logs a warning, which happens if input cancels out on the
         // flattened axes, e.g. looking straight down.
-        MyMeshObject.transform.rotation = Quaternion.LookRotation(TempTransform);
+        MyMeshObject.transform.rotation = Quaternion.LookRotation(MoveDirection);
 
         // The rider's mesh copies the vehicle mesh rotation so both face the same way.
         GameObject PlayerMesh = MyRiderInterface.GetToRotateObject();
@@ -270,10 +268,10 @@ public class VehicleRiding : MonoBehaviour
     {
         if (bIsRiding && bIsGrounded)
         {
-            Vector3 TempVector = MyRigidbody.linearVelocity;
+            Vector3 Velocity = MyRigidbody.linearVelocity;
             // JumpHeight is set as an upward speed, not a height in units.
-            TempVector.y = JumpHeight;
-            MyRigidbody.linearVelocity = TempVector;
+            Velocity.y = JumpHeight;
+            MyRigidbody.linearVelocity = Velocity;
         }
     }
 
@@ -286,19 +284,19 @@ public class VehicleRiding : MonoBehaviour
             // Freeing Z rotation lets the vehicle roll in free-style mode; leaving it restores all
             // three locks.
             MyRigidbody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
-            PlayerCharacter TempPlayer = MyRider.GetComponent<PlayerCharacter>();
-            if (TempPlayer != null)
+            PlayerCharacter RiderCharacter = MyRider.GetComponent<PlayerCharacter>();
+            if (RiderCharacter != null)
             {
-                TempPlayer.UpdateFreeStyleModeText(true);
+                RiderCharacter.UpdateFreeStyleModeText(true);
             }
         }
         else
         {
             MyRigidbody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
-            PlayerCharacter TempPlayer = MyRider.GetComponent<PlayerCharacter>();
-            if (TempPlayer != null)
+            PlayerCharacter RiderCharacter = MyRider.GetComponent<PlayerCharacter>();
+            if (RiderCharacter != null)
             {
-                TempPlayer.UpdateFreeStyleModeText(false);
+                RiderCharacter.UpdateFreeStyleModeText(false);
             }
         }
     }
